@@ -149,7 +149,7 @@ namespace UnityEngine
         internal static void Step()
         {
             var colliders = Engine.Live<Collider>().Where(c => c.enabled).ToList();
-            var solid = colliders.Where(c => !c.isTrigger && c.GetComponent<Rigidbody>() == null).Select(c => (c, c.bounds)).ToList();
+            var solid = colliders.Where(c => !c.isTrigger && c.GetComponent<Rigidbody>() == null).Select(c => c.bounds).ToList();
 
             foreach (Rigidbody body in Engine.Live<Rigidbody>().Where(b => !b.isKinematic))
             {
@@ -157,7 +157,7 @@ namespace UnityEngine
                 body.position += body.linearVelocity * Engine.FrameTime;
 
                 foreach (Collider own in colliders.Where(c => c.gameObject == body.gameObject && !c.isTrigger))
-                    foreach ((Collider other, Bounds box) in solid)
+                    foreach (Bounds box in solid)
                     {
                         Bounds ownBox = own.bounds;
                         Vector3 overlap = Overlap(ownBox, box);

@@ -157,9 +157,10 @@ namespace UnityEngine
                 body.position += body.linearVelocity * Engine.FrameTime;
 
                 foreach (Collider own in colliders.Where(c => c.gameObject == body.gameObject && !c.isTrigger))
+                {
+                    Bounds ownBox = own.bounds;
                     foreach (Bounds box in solid)
                     {
-                        Bounds ownBox = own.bounds;
                         Vector3 overlap = Overlap(ownBox, box);
                         if (overlap is not { x: > 0, y: > 0, z: > 0 }) continue;
 
@@ -168,7 +169,10 @@ namespace UnityEngine
                         push[axis] = ownBox.center[axis] < box.center[axis] ? -overlap[axis] : overlap[axis];
                         body.position += push;
                         body.linearVelocity[axis] = 0;
+                        ownBox.min += push;
+                        ownBox.max += push;
                     }
+                }
             }
 
             var touching = new HashSet<(Collider, Collider)>();

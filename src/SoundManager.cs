@@ -17,6 +17,7 @@ public class SoundManager : MonoBehaviour
     {
         // Pitch varies by up to 10% each call so repeated clips sound less alike; volume follows
         // GameSettings.
+        transform.position = position;
         _source.pitch = Random.Range(0.9f, 1.1f);
         _source.PlayOneShot(clip, GameSettings.soundVolume);
     }

@@ -26,14 +26,14 @@ public class Player : MonoBehaviour
     {
         while (true)
         {
-            float additionalTempMultiplier;
+            float warmth;
             if (_isOutside)
-                additionalTempMultiplier = 0;
+                warmth = 0;
             else
-                additionalTempMultiplier = WarmZone.Instance.finalWarm;
+                warmth = WarmZone.Instance.finalWarm;
 
             // E.g. snow 0.5, wind 0.5 and multiplier 2 give -2 per second outdoors.
-            float modifier = -(WeatherSystem.Instance.CurrentSnow + WeatherSystem.Instance.CurrentWind) * DayNightCycle.instance.TemperatureMultiplier + additionalTempMultiplier;
+            float modifier = -(WeatherSystem.Instance.CurrentSnow + WeatherSystem.Instance.CurrentWind) * DayNightCycle.instance.TemperatureMultiplier + warmth;
             _temperature += modifier;
 
             Debug.Log(modifier);

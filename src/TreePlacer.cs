@@ -15,10 +15,10 @@ public class TreePlacer : MonoBehaviour
             // found.
             if (Physics.Raycast(transform.position + new Vector3(0, 10, 0), Vector3.down, out RaycastHit hit, 20f, _filter))
             {
-                GameObject prefab = Instantiate(_treePrefab, hit.point, Quaternion.identity, transform);
-                prefab.transform.localScale = Vector3.one * Random.Range(30f, 75f);
+                GameObject tree = Instantiate(_treePrefab, hit.point, Quaternion.identity, transform);
+                tree.transform.localScale = Vector3.one * Random.Range(30f, 75f);
                 // Tilts -90 on X and picks a random whole-degree turn from 0 to 358.
-                prefab.transform.Rotate(-90, 0, Random.Range(0, 359));
+                tree.transform.Rotate(-90, 0, Random.Range(0, 359));
             }
         }
         

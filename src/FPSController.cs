@@ -137,8 +137,8 @@ public class FPSController : MonoBehaviour
 
         // The larger horizontal scale is used for the radius, matching how a capsule scales
         // sideways.
-        float scaleX = Mathf.Max(Mathf.Abs(transform.lossyScale.x), Mathf.Abs(transform.lossyScale.z));
-        float radiusWorld = _capsuleCollider.radius * scaleX;
+        float horizontalScale = Mathf.Max(Mathf.Abs(transform.lossyScale.x), Mathf.Abs(transform.lossyScale.z));
+        float radiusWorld = _capsuleCollider.radius * horizontalScale;
 
         float heightWorld = _capsuleCollider.height * Mathf.Abs(transform.lossyScale.y);
 

@@ -25,11 +25,11 @@ public class HutDoor : Interactable
     }
 
     private IEnumerator Animation() {
-        float i = 0;
+        float angle = 0;
 
         // Turns until the accumulated angle reaches about 85 degrees; the total can differ by up
         // to one frame's step.
-        while (i < 85) {
+        while (angle < 85) {
 
             if (_isOpen)
                 transform.Rotate(0, 0, -_animationSpeed * Time.deltaTime);
@@ -38,7 +38,7 @@ public class HutDoor : Interactable
 
             yield return null;
             
-            i += _animationSpeed * Time.deltaTime;
+            angle += _animationSpeed * Time.deltaTime;
         }
 
         // The state flips only once the swing ends.

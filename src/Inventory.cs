@@ -47,9 +47,9 @@ public class Inventory : MonoBehaviour
     {
         // A full load slows sticks to 0.7 and wood to 0.5; e.g. 2 of 4 wood slots give 0.75.
         if (_currentType == ItemType.Stick)
-            return 1 - (0.3f * ((float)_sticksCount / StickSlots.Length)); // 0.3f
+            return 1 - (0.3f * ((float)_sticksCount / StickSlots.Length));
         else if (_currentType == ItemType.Wood)
-            return 1 - (0.5f * ((float)_woodCount / WoodSlots.Length)); // 0.5f
+            return 1 - (0.5f * ((float)_woodCount / WoodSlots.Length));
         else
             return 1; 
     }

@@ -24,8 +24,8 @@ public class StickItem : Interactable
         _rb = GetComponent<Rigidbody>();
 
         // Each stick rolls its own fuel values once, which the furnace adds when it is burned.
-        intensityValue = UnityEngine.Random.Range(_minIntensityValue, _maxIntensityValue);
-        durationValue = UnityEngine.Random.Range(_minDurationValue, _maxDurationValue);
+        intensityValue = Random.Range(_minIntensityValue, _maxIntensityValue);
+        durationValue = Random.Range(_minDurationValue, _maxDurationValue);
     }
 
     private void Pick()
